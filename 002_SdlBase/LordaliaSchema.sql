@@ -2,7 +2,7 @@
 -- A new database file gets these tables (see stubs/ and README.md).
 CREATE TABLE SdTransactions (TransactionID INTEGER PRIMARY KEY AUTOINCREMENT, DateCreated DATETIME, DateEffective DATETIME, BankDate DATETIME, DateCashedUp DATETIME,
     CashUpNumber INTEGER, Reversed_CashUpNumber INTEGER, Cancel_TransactionID INTEGER, UserID INTEGER, ChargedByUserID INTEGER, ReservationID INTEGER, Conf_ReservationID INTEGER,
-    AccountID INTEGER, PosTabID INTEGER, ProductID INTEGER, LevyID INTEGER, ExpenseTypeID INTEGER, PaymentTypeID INTEGER, Amount DECIMAL(19,4), Tax1 DECIMAL(19,4),
+    AccountID INTEGER, PosTabID INTEGER, ProductID INTEGER, LevyID INTEGER, ExpenseTypeID INTEGER, PaymentTypeID INTEGER, Amount DECIMAL(19,4), Tax1 DECIMAL(19,4) DEFAULT 0,
     ForexCurrencyID INTEGER, ForexAmount DECIMAL(19,4), Comments TEXT);
 CREATE TABLE SdPosTabs (PosTabID INTEGER PRIMARY KEY, Name TEXT, ExternalReservationID INTEGER, ExternalAccountID INTEGER);
 CREATE TABLE SdlProducts (ProductID INTEGER PRIMARY KEY, Name TEXT, Description TEXT, ProductTypeID INTEGER, CategoryID2 INTEGER, CategoryID3 INTEGER, CategoryID4 INTEGER, CategoryID5 INTEGER);

@@ -30,6 +30,7 @@ INSERT INTO SdlContacts VALUES (600, 'Mrs', 'Smith');
 INSERT INTO SdReservations VALUES (500, 600);
 INSERT INTO SdlAccounts VALUES (40, 'Acme Ltd'), (41, 'Bush Camp Trading');
 INSERT INTO SdPosTabs (PosTabID, Name) VALUES (1, 'Table 1'), (2, 'Room 12'), (3, 'Acme Tab'), (4, 'Table 4'), (5, 'Table 5'), (6, 'Bar');
+INSERT INTO SdPosTabs VALUES (7, 'Lodge 7 (booked online)', 9001, NULL);
 
 -- cash-up 1: Ben
 INSERT INTO SdTransactions (TransactionID, DateCreated, DateEffective, DateCashedUp, CashUpNumber, UserID, PosTabID, ProductID, LevyID, ExpenseTypeID, PaymentTypeID, Amount, Comments) VALUES
@@ -47,7 +48,8 @@ INSERT INTO SdTransactions (TransactionID, DateCreated, DateEffective, DateCashe
     (12, '2026-12-01 12:25:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, 1, NULL, NULL, NULL, 3, -15, ''),
     (13, '2026-12-01 13:00:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, NULL, NULL, NULL, NULL, 20, 30, 'Ice'),
     (14, '2026-12-01 13:05:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, 1, NULL, NULL, 14, NULL, 12, 'Tip'),
-    (15, '2026-12-01 13:10:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, 2, NULL, NULL, NULL, 2, -900, 'Room 12');
+    (15, '2026-12-01 13:10:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, 2, NULL, NULL, NULL, 2, -900, 'Room 12'),
+    (16, '2026-12-01 13:15:00', '2026-12-01 00:00:00', '2026-12-01 18:00:00', 1, 2, 7, 1, NULL, NULL, NULL, 80, '');
 UPDATE SdTransactions SET Tax1 = 19.5 WHERE TransactionID = 1;
 UPDATE SdTransactions SET ChargedByUserID = 3 WHERE TransactionID = 2;
 UPDATE SdTransactions SET ReservationID = 500 WHERE TransactionID IN (4, 15);
@@ -73,6 +75,7 @@ INSERT INTO SdTransactions (TransactionID, DateCreated, DateEffective, UserID, P
     (36, '2026-12-02 12:10:00', '2026-12-02 00:00:00', 2, 5, NULL, NULL, NULL, 2, -100, NULL, ''),
     (37, '2026-12-02 12:20:00', '2026-12-02 00:00:00', 2, 5, 2, NULL, NULL, NULL, 30, 38, 'Wrong table'),
     (38, '2026-12-02 12:21:00', '2026-12-02 00:00:00', 2, 5, 2, NULL, NULL, NULL, -30, 37, 'Wrong table');
+UPDATE SdTransactions SET Tax1 = 26 WHERE TransactionID = 30;
 
 -- pending: Cara
 INSERT INTO SdTransactions (TransactionID, DateCreated, DateEffective, UserID, PosTabID, ProductID, PaymentTypeID, Amount, Comments) VALUES

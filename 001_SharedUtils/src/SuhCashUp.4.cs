@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using SdlBase;
 using ShMSOffice;
-using SharedUtils.Properties;
 
 
 namespace SharedUtils
@@ -387,6 +386,8 @@ namespace SharedUtils
             string xValCashUp = "";
             if (pCashUpID > 0)
                 xValCashUp = " T.CashUpNumber=" + pCashUpID;
+            else
+                xValCashUp = getNewCashupString("", "T", pUserID);
 
             //float received and cashup total per cashup
             string query = "SELECT UserID,CashUpNumber," +

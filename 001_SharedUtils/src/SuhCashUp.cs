@@ -1,11 +1,8 @@
-using Elegant.Ui;
 using ExcelXml;
 using SdlBase.LordaliaWCF;
 using SdlBase.LordaliaWCF.Enums;
 using SdlBase.LordaliaWCF.Structs;
 using SdlBase.LordaliaWCF.Vars;
-using SdlBase.WinUI;
-using SdlBase.WinUI.WinFormsBase;
 using System;
 using System.Collections.Generic;
 using System.Data;
