@@ -88,7 +88,7 @@ namespace SharedUtils {
             this.TransactionListView.Location = new System.Drawing.Point(0, 0);
             this.TransactionListView.MultiSelect = false;
             this.TransactionListView.Name = "TransactionListView";
-            this.TransactionListView.Size = new System.Drawing.Size(1184, 471);
+            this.TransactionListView.Size = new System.Drawing.Size(1000, 410);
             this.TransactionListView.TabIndex = 0;
             this.TransactionListView.UseCompatibleStateImageBehavior = false;
             this.TransactionListView.View = System.Windows.Forms.View.Details;
@@ -187,10 +187,10 @@ namespace SharedUtils {
             this.UserCashUpsListView.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.UserCashUpsListView.FullRowSelect = true;
             this.UserCashUpsListView.HideSelection = false;
-            this.UserCashUpsListView.Location = new System.Drawing.Point(0, 471);
+            this.UserCashUpsListView.Location = new System.Drawing.Point(0, 410);
             this.UserCashUpsListView.MultiSelect = false;
             this.UserCashUpsListView.Name = "UserCashUpsListView";
-            this.UserCashUpsListView.Size = new System.Drawing.Size(1184, 150);
+            this.UserCashUpsListView.Size = new System.Drawing.Size(1000, 150);
             this.UserCashUpsListView.TabIndex = 1;
             this.UserCashUpsListView.UseCompatibleStateImageBehavior = false;
             this.UserCashUpsListView.View = System.Windows.Forms.View.Details;
@@ -311,15 +311,15 @@ namespace SharedUtils {
             this.ButtonPanel.Controls.Add(this.CashUpButton);
             this.ButtonPanel.Controls.Add(this.ExportButton);
             this.ButtonPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.ButtonPanel.Location = new System.Drawing.Point(0, 621);
+            this.ButtonPanel.Location = new System.Drawing.Point(0, 560);
             this.ButtonPanel.Name = "ButtonPanel";
-            this.ButtonPanel.Size = new System.Drawing.Size(1184, 40);
+            this.ButtonPanel.Size = new System.Drawing.Size(1000, 40);
             this.ButtonPanel.TabIndex = 2;
             // 
             // ExportButton
             // 
             this.ExportButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.ExportButton.Location = new System.Drawing.Point(1016, 8);
+            this.ExportButton.Location = new System.Drawing.Point(832, 8);
             this.ExportButton.Name = "ExportButton";
             this.ExportButton.Size = new System.Drawing.Size(75, 25);
             this.ExportButton.TabIndex = 0;
@@ -330,7 +330,7 @@ namespace SharedUtils {
             // CashUpButton
             // 
             this.CashUpButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.CashUpButton.Location = new System.Drawing.Point(1097, 8);
+            this.CashUpButton.Location = new System.Drawing.Point(913, 8);
             this.CashUpButton.Name = "CashUpButton";
             this.CashUpButton.Size = new System.Drawing.Size(75, 25);
             this.CashUpButton.TabIndex = 1;
@@ -342,7 +342,7 @@ namespace SharedUtils {
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1184, 661);
+            this.ClientSize = new System.Drawing.Size(1000, 600);
             this.Controls.Add(this.TransactionListView);
             this.Controls.Add(this.UserCashUpsListView);
             this.Controls.Add(this.ButtonPanel);
