@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -56,6 +57,18 @@ namespace Lordalia.Tests {
             Assert.Equal(4, SdlDB.PMS2WEB.AuthenticationHeaderValue.UserID);
             Assert.Equal("unchanged", SdlDB.PMS2WEB.Url);
             Assert.Equal(6, SdlCache.LuAccountTypes.Count);
+        }
+
+        [Fact]
+        public void ResetVenueStopsWithoutVenuesAndRethrowsAFailure() {
+            TestDatabase.Execute("DELETE FROM SdlVenues");
+            SdlDB.PMS2WEB.AuthenticationHeaderValue = null;
+            SdlCache.ResetVenue();
+            Assert.Null(SdlDB.PMS2WEB.AuthenticationHeaderValue);
+
+            TestDatabase.Execute("DROP TABLE SdlVenues");
+            Assert.ThrowsAny<Exception>(() => SdlCache.ResetVenue());
+            Assert.EndsWith("ResetVenue failed", File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lordalia.log")).Last());
         }
 
         [Fact]
