@@ -55,6 +55,8 @@ namespace Lordalia.Tests {
             new SdlCache(false, 4);
 
             Assert.Equal(4, SdlDB.PMS2WEB.AuthenticationHeaderValue.UserID);
+            Assert.Equal("Bush Camp Trading", SdlCache.ActiveVenueAcctgCompanyName);
+            Assert.Equal(5, SdlCache.ActiveVenueForceDayEndDays);
             Assert.Equal("unchanged", SdlDB.PMS2WEB.Url);
             Assert.Equal(6, SdlCache.LuAccountTypes.Count);
         }

@@ -288,6 +288,12 @@ namespace SdlBase {
                     return;
                 }
 
+                // the requested venue's settings
+                SdlVenueInfo lVenue = lVenues.Find(V => V.VenueID == pVenueID);
+                if (lVenue != null) {
+                    lVenues[0] = lVenue;
+                }
+
                 // main venue
                 if (pVenueID <= 0) {
                     SdlDB.PMS2WEB.Url = Interfaces.CRSAddress;
@@ -345,6 +351,8 @@ namespace SdlBase {
 
                 if (lVenues[0].AllowSMSWebservice) {
                     mActiveVenueAllowSMSWebservice = SdlDB.DBServer.MayExecuteApp(8199);
+                } else {
+                    mActiveVenueAllowSMSWebservice = false;
                 }
                 mActiveVenueAllowGOAWebservice = SdlDB.DBServer.MayExecuteApp(8204);
                 mActiveVenueAllowEGuest = SdlDB.DBServer.MayExecuteApp(8220);
