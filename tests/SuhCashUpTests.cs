@@ -237,6 +237,16 @@ namespace Lordalia.Tests {
         }
 
         [Fact]
+        public void CashUpOfAUserNoLongerOnFileStampsOnlyTheirTransactions() {
+            TestDatabase.Execute("DELETE FROM SdlUsers WHERE UserID=3");
+            open(3, -1);
+            ((Button)mForm.Controls.Find("CashUpButton", true)[0]).PerformClick();
+
+            Assert.Equal(new object[] { 3L, 3L }, query("SELECT CashUpNumber FROM SdTransactions WHERE UserID=3 AND TransactionID >= 40").Rows.Cast<DataRow>().Select(R => R[0]));
+            Assert.Equal(9, query("SELECT * FROM SdTransactions WHERE CashUpNumber IS NULL AND UserID=2").Rows.Count);
+        }
+
+        [Fact]
         public void UsersCashUpsAreListedAndShownOnDoubleClick() {
             ListView lList = open(2, -1);
             ListView lCashUps = list("UserCashUpsListView");

@@ -376,6 +376,7 @@ namespace SharedUtils
             catch (Exception ex)
             {
                 SdlDB.WriteLog(ex);
+                throw;
             }
         }
         #endregion

@@ -158,8 +158,8 @@ namespace SharedUtils {
             return false;
         }
         private bool saveEmpCommTrans(int pCashUpID, SdlUser pUser) {
+            if (pUser == null || pUser.UserID <= 0) { return false; }
             try {
-                if (pUser == null || pUser.UserID <= 0) { return false; }
                 EmployeeCommStruct lEmpStruct = new EmployeeCommStruct();
                 SdhTransaction lTran;
                 string lEmpComm = SdlBase.SdlCache.DisplayName(pUser);
