@@ -12,8 +12,8 @@ namespace SdlBase {
         private static List<SdlLookupElement> mReservationReasons;
         private static List<SdlLookupElement> mMealCategory;
         private static List<SdlLookupElement> mResTypes;
-        private static List<SdlLookupElement> mContacText1s;
-        private static List<SdlLookupElement> mContacText2s;
+        private static List<SdlLookupElement> mContactText1s;
+        private static List<SdlLookupElement> mContactText2s;
         private static List<SdlLookupElement> mMarketCategories;
         private static List<SdlLookupElement> mReservationText3s;
         private static List<SdlLookupElement> mCurrencyCodes;
@@ -196,22 +196,22 @@ namespace SdlBase {
 
         public static List<SdlLookupElement> ContactText1s {
             get {
-                if (mContacText1s == null) {
-                    mContacText1s = SdlDB.DBServer.LoadAllContactText1s();
+                if (mContactText1s == null) {
+                    mContactText1s = SdlDB.DBServer.LoadAllContactText1s();
                 }
-                return mContacText1s;
+                return mContactText1s;
             }
-            set { mContacText1s = value; }
+            set { mContactText1s = value; }
         }
 
         public static List<SdlLookupElement> ContactText2s {
             get {
-                if (mContacText2s == null) {
-                    mContacText2s = SdlDB.DBServer.LoadAllContactText2s();
+                if (mContactText2s == null) {
+                    mContactText2s = SdlDB.DBServer.LoadAllContactText2s();
                 }
-                return mContacText2s;
+                return mContactText2s;
             }
-            set { mContacText2s = value; }
+            set { mContactText2s = value; }
         }
 
         public static List<SdlLookupElement> MarketCategories {

@@ -31,8 +31,8 @@ namespace SdlBase {
             mMealCategory = SdlDB.DBServer.LoadAllMealCategory();
             // CMS
             mResTypes = SdlDB.DBServer.LoadAllResTypes();
-            mContacText1s = SdlDB.DBServer.LoadAllContactText1s();
-            mContacText2s = SdlDB.DBServer.LoadAllContactText2s();
+            mContactText1s = SdlDB.DBServer.LoadAllContactText1s();
+            mContactText2s = SdlDB.DBServer.LoadAllContactText2s();
             mMarketCategories = SdlDB.DBServer.LoadAllMarketCategories();
             mReservationText3s = SdlDB.DBServer.LoadAllReservationText3s();
             // POS
@@ -251,8 +251,8 @@ namespace SdlBase {
             mResTypes = null;
             mProducts = null;
             mReservationStatuses = null;
-            mContacText1s = null;
-            mContacText2s = null;
+            mContactText1s = null;
+            mContactText2s = null;
             mReferals = null;
             // POS
             mExpenseTypes = null;

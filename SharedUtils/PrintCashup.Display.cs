@@ -40,7 +40,7 @@ namespace SharedUtils
             TagStruct TSSales = new TagStruct
             {
                 Description = "Sales",
-                pType = CashupTranType.Charge
+                Type = CashupTranType.Charge
             };
             lvSales.Tag = TSSales;
             lvSales.Font = mFontBold;
@@ -81,7 +81,7 @@ namespace SharedUtils
                         TSSales = new TagStruct
                         {
                             Description = i.Category,
-                            pType = CashupTranType.Charge
+                            Type = CashupTranType.Charge
                         };
                         lvSales.Tag = TSSales;
                         lvSales.Font = mFontBold;
@@ -111,7 +111,7 @@ namespace SharedUtils
                         TSSales = new TagStruct
                         {
                             Description = i.Category,
-                            pType = CashupTranType.Charge
+                            Type = CashupTranType.Charge
                         };
                         lvSales.Tag = TSSales;
                         lvSales.Font = mFontBold;
@@ -147,7 +147,7 @@ namespace SharedUtils
             TagStruct TSExpense = new TagStruct
             {
                 Description = "Expenses",
-                pType = CashupTranType.Expense
+                Type = CashupTranType.Expense
             };
             lvExpense.Tag = TSExpense;
             lvExpense.Font = mFontBold;
@@ -213,7 +213,7 @@ namespace SharedUtils
             reportList.Add(new ListViewItem(String.Empty)); 
 
             var lvPostedSales = new ListViewItem("Posted Sales");
-            TagStruct TSPostedSales = new TagStruct {pType = CashupTranType.Charge, Description = "Posted Sales"};
+            TagStruct TSPostedSales = new TagStruct {Type = CashupTranType.Charge, Description = "Posted Sales"};
             lvPostedSales.Tag = TSPostedSales;
             lvPostedSales.Font = mFontBold;
             lvPostedSales.ForeColor = Color.White;
@@ -247,7 +247,7 @@ namespace SharedUtils
                         TSSales = new TagStruct
                         {
                             Description = "Posted " + i.Category,
-                            pType = CashupTranType.Charge
+                            Type = CashupTranType.Charge
                         };
                         lvSales.Tag = TSSales;
                         lvSales.Font = mFontBold;
@@ -277,7 +277,7 @@ namespace SharedUtils
                         TSSales = new TagStruct
                         {
                             Description = "Posted " + i.Category,
-                            pType = CashupTranType.Charge
+                            Type = CashupTranType.Charge
                         };
                         lvSales.Tag = TSSales;
                         lvSales.Font = mFontBold;
@@ -305,7 +305,7 @@ namespace SharedUtils
             TagStruct TSPostedExpense = new TagStruct
             {
                 Description = "Posted Expenses",
-                pType = CashupTranType.Expense
+                Type = CashupTranType.Expense
             };
             lvPostedExpense.Tag = TSPostedExpense;
             lvPostedExpense.Font = mFontBold;
@@ -334,7 +334,7 @@ namespace SharedUtils
             TagStruct TSCash = new TagStruct
             {
                 Description = "Cash",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvCash.Tag = TSCash;
             lvCash.Font = mFontBold;
@@ -365,7 +365,7 @@ namespace SharedUtils
             TagStruct TSPayout = new TagStruct
             {
                 Description = "Payout",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvPayout.Tag = TSPayout;
             lvPayout.Font = mFontBold;
@@ -422,7 +422,7 @@ namespace SharedUtils
             TagStruct TSCreditCard = new TagStruct
             {
                 Description = "Credit Card",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvCreditCard.Tag = TSCreditCard;
             lvCreditCard.Font = mFontBold;
@@ -454,7 +454,7 @@ namespace SharedUtils
             TagStruct TSTransfer = new TagStruct
             {
                 Description = "Transfer",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvTransfer.Tag = TSTransfer;
             lvTransfer.Font = mFontBold;
@@ -485,7 +485,7 @@ namespace SharedUtils
             TagStruct TSOthTotalPayment = new TagStruct
             {
                 Description = "Other Total Payment",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvOthTotalPayment.Tag = TSOthTotalPayment;
             lvOthTotalPayment.Font = mFontBold;
@@ -541,7 +541,7 @@ namespace SharedUtils
             TagStruct TSPostedPayments = new TagStruct
             {
                 Description = "Posted Payments",
-                pType = CashupTranType.Payment
+                Type = CashupTranType.Payment
             };
             lvPostedPayments.Tag = TSPostedPayments;
             lvPostedPayments.Font = mFontBold;
@@ -572,7 +572,7 @@ namespace SharedUtils
             TagStruct TSGratuities = new TagStruct
             {
                 Description = "Gratuities",
-                pType = CashupTranType.Expense
+                Type = CashupTranType.Expense
             };
             lvGratuities.Tag = TSGratuities;
             lvGratuities.Font = mFontBold;
@@ -608,7 +608,7 @@ namespace SharedUtils
             TagStruct TSPostedGratuities = new TagStruct
             {
                 Description = "Posted Gratuities",
-                pType = CashupTranType.Expense
+                Type = CashupTranType.Expense
             };
             lvPostedGratuities.Tag = TSPostedGratuities;
             lvPostedGratuities.Font = mFontBold;
@@ -663,7 +663,7 @@ namespace SharedUtils
             TagStruct TSEmpCommissions = new TagStruct
             {
                 Description = "Employee Comissions",
-                pType = CashupTranType.Expense
+                Type = CashupTranType.Expense
             };
             lvEmpCommissions.Tag = TSEmpCommissions;
             lvEmpCommissions.Font = mFontBold;

@@ -10,49 +10,49 @@ namespace SharedUtils
     {
         private DataModel cashupPayments(string pCashupWhereStr, bool pPosted, paymentTranType pPaymentType)
         {
-            string mSelectStr = "";
-            string mWhereStr = "";
+            string lSelectStr = "";
+            string lWhereStr = "";
 
-            mSelectStr = "isnull((SELECT SdlPaymentTypes.Name FROM SdlPaymentTypes WHERE SdlPaymentTypes.PaymentTypeID = SdTransactions.PaymentTypeID), (SELECT SdlExpenseTypes.Name FROM SdlExpenseTypes WHERE SdlExpenseTypes.ExpenseTypeID = SdTransactions.ExpenseTypeID)) AS Payment, ";
+            lSelectStr = "isnull((SELECT SdlPaymentTypes.Name FROM SdlPaymentTypes WHERE SdlPaymentTypes.PaymentTypeID = SdTransactions.PaymentTypeID), (SELECT SdlExpenseTypes.Name FROM SdlExpenseTypes WHERE SdlExpenseTypes.ExpenseTypeID = SdTransactions.ExpenseTypeID)) AS Payment, ";
 
             string bankDateString = ",SdTransactions.BankDate";
 
 
             if (!pPosted)
             {
-                mWhereStr = " (SdTransactions.PaymentTypeID IS NOT NULL OR (SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID IN " + SdlCache.GetExpensePayments() + "))" + pCashupWhereStr;
+                lWhereStr = " (SdTransactions.PaymentTypeID IS NOT NULL OR (SdTransactions.ExpenseTypeID IS NOT NULL AND SdTransactions.ExpenseTypeID IN " + SdlCache.GetExpensePayments() + "))" + pCashupWhereStr;
             }
             else
             {
-                mWhereStr = "(SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (SdTransactions.ReservationID IS NOT NULL OR SdTransactions.AccountID IS NOT NULL))))" + pCashupWhereStr;
+                lWhereStr = "(SdTransactions.PaymentTypeID IS NOT NULL AND SdTransactions.PosTabID IS NOT NULL AND (((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID) IS NOT NULL) OR (SdTransactions.ReservationID IS NOT NULL OR SdTransactions.AccountID IS NOT NULL))))" + pCashupWhereStr;
             }
 
             if (pPaymentType == paymentTranType.Cash)
             {
-                mWhereStr = mWhereStr + "AND ((SdTransactions.PaymentTypeID=1))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID=1))";
             }
             else if (pPaymentType == paymentTranType.PayoutPayments)
             {
-                mWhereStr = mWhereStr + "AND ((SdTransactions.PaymentTypeID IN (20)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (20)))";
             }
             else if (pPaymentType == paymentTranType.CreditCard)
             {
-                mWhereStr = mWhereStr + "AND ((SdTransactions.PaymentTypeID IN (2,17)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (2,17)))";
             }
             else if (pPaymentType == paymentTranType.Transfer)
             {
-                mWhereStr = mWhereStr + "AND ((SdTransactions.PaymentTypeID IN (4,8,9)) OR (SdTransactions.ExpenseTypeID IN (6)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (4,8,9)) OR (SdTransactions.ExpenseTypeID IN (6)))";
             }
             else if (pPaymentType == paymentTranType.OtherTotalPayments)
             {
-                mWhereStr = mWhereStr + "AND (SdTransactions.PaymentTypeID NOT IN (1,2,17,4,8,9,20))";
+                lWhereStr = lWhereStr + "AND (SdTransactions.PaymentTypeID NOT IN (1,2,17,4,8,9,20))";
             }
 
-            mWhereStr += " GROUP BY SdTransactions.DateCreated, SdTransactions.ReservationID, SdTransactions.DateEffective, SdTransactions.AccountID, SdTransactions.Comments, SdTransactions.UserID, SdTransactions.PaymentTypeID, SdTransactions.ExpenseTypeID, SdTransactions.Cancel_TransactionID, SdTransactions.ForexCurrencyID,SdTransactions.PosTabID,SdTransactions.TransactionID,SdTransactions.BankDate,SdTransactions.ChargedByUserID";
+            lWhereStr += " GROUP BY SdTransactions.DateCreated, SdTransactions.ReservationID, SdTransactions.DateEffective, SdTransactions.AccountID, SdTransactions.Comments, SdTransactions.UserID, SdTransactions.PaymentTypeID, SdTransactions.ExpenseTypeID, SdTransactions.Cancel_TransactionID, SdTransactions.ForexCurrencyID,SdTransactions.PosTabID,SdTransactions.TransactionID,SdTransactions.BankDate,SdTransactions.ChargedByUserID";
 
-            mWhereStr += " ORDER BY SdTransactions.UserID,SdTransactions.PaymentTypeID,SdTransactions.ExpenseTypeID";
+            lWhereStr += " ORDER BY SdTransactions.UserID,SdTransactions.PaymentTypeID,SdTransactions.ExpenseTypeID";
 
-            return cashupDetails(mSelectStr, mWhereStr, true, bankDateString);
+            return cashupDetails(lSelectStr, lWhereStr, true, bankDateString);
         }
 
         private DataModel cashupDetails(string pSelectStr, string pWhereStr, string pBankDateStr = "")
@@ -62,137 +62,137 @@ namespace SharedUtils
 
         private DataModel cashupDetails(string pSelectStr, string pWhereStr, bool pIsPayment, string pBankDateStr, bool pReversals = false)
         {
-            string mSQLstr = "";
+            string lSQLstr = "";
 
-            int mTrnReservationID = -1;
+            int lTrnReservationID = -1;
 
-            string mPaymentOrExpenseStr = "";
-            DateTime mCaptureDate = DateTime.Now;
-            DateTime mTransEffDate = DateTime.Now;
-            string mTransBankDate = "";
+            string lPaymentOrExpenseStr = "";
+            DateTime lCaptureDate = DateTime.Now;
+            DateTime lTransEffDate = DateTime.Now;
+            string lTransBankDate = "";
 
 
-            DataModel mDataModel = new DataModel();
-            decimal LTotalAmount;
-            string mGuest = "";
-            string mOriginalUser = string.Empty;
-            string mTable = "";
-            int mInvoiceID = -1;
-            int mExternalReservationID = -1;
-            int mChargedByUserID = -1;
-            int mTransactionID = -1;
-            List<CashupItem> mItems = new List<CashupItem>();
-            string mCategory = "";
+            DataModel lDataModel = new DataModel();
+            decimal lTotalAmount;
+            string lGuest = "";
+            string lOriginalUser = string.Empty;
+            string lTable = "";
+            int lInvoiceID = -1;
+            int lExternalReservationID = -1;
+            int lChargedByUserID = -1;
+            int lTransactionID = -1;
+            List<CashupItem> lItems = new List<CashupItem>();
+            string lCategory = "";
             try
             {
-                LTotalAmount = 0;
+                lTotalAmount = 0;
 
-                mSQLstr = "SELECT SdTransactions.DateCreated,SdTransactions.DateEffective,SdTransactions.ReservationID,SdTransactions.AccountID," + pSelectStr + "SdTransactions.Comments,SUM(SdTransactions.Amount),SdTransactions.UserID,SdTransactions.Cancel_TransactionID,SdTransactions.ForexCurrencyID,SUM(SdTransactions.ForexAmount),(SELECT Name FROM SdPosTabs WHERE SdPosTabs.PosTabID=SdTransactions.PosTabID),(SELECT TOP 1 InvoiceID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID AND SxInvoiceTransaction.IsCancelled=" + SdlDB.SQLBoolean(false) + "), SdTransactions.ChargedByUserID,(SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID),SdTransactions.TransactionID" + pBankDateStr + mChargesCategoryString + " FROM SdTransactions WHERE " + pWhereStr;
+                lSQLstr = "SELECT SdTransactions.DateCreated,SdTransactions.DateEffective,SdTransactions.ReservationID,SdTransactions.AccountID," + pSelectStr + "SdTransactions.Comments,SUM(SdTransactions.Amount),SdTransactions.UserID,SdTransactions.Cancel_TransactionID,SdTransactions.ForexCurrencyID,SUM(SdTransactions.ForexAmount),(SELECT Name FROM SdPosTabs WHERE SdPosTabs.PosTabID=SdTransactions.PosTabID),(SELECT TOP 1 InvoiceID FROM SxInvoiceTransaction WHERE SxInvoiceTransaction.TransactionID=SdTransactions.TransactionID AND SxInvoiceTransaction.IsCancelled=" + SdlDB.SQLBoolean(false) + "), SdTransactions.ChargedByUserID,(SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = SdTransactions.PosTabID),SdTransactions.TransactionID" + pBankDateStr + mChargesCategoryString + " FROM SdTransactions WHERE " + pWhereStr;
 
-                DataTable LData = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(mSQLstr));
+                DataTable lData = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(lSQLstr));
 
                 List<SdlBase.LordaliaWCF.SdhCurrency> allCurrencies = SdlDB.DBServer.LoadAllCurrencies();
 
-                foreach (DataRow LRow in LData.Rows)
+                foreach (DataRow lRow in lData.Rows)
                 {
-                    mOriginalUser = string.Empty;
-                    CashupItem mItem = new CashupItem();
+                    lOriginalUser = string.Empty;
+                    CashupItem lItem = new CashupItem();
 
                     // get values
-                    mCaptureDate = SdlDB.SQLGetDateTime(LRow[0]);
-                    mTransEffDate = SdlDB.SQLGetDateTime(LRow[1]);
-                    mTrnReservationID = SdlDB.SQLGetId(LRow[2]);
-                    mItem.AccountID = SdlDB.SQLGetId(LRow[3]);
-                    mPaymentOrExpenseStr = SdlDB.SQLGetString(LRow[4]);
-                    mTable = SdlDB.SQLGetString(LRow[11]);
-                    mInvoiceID = SdlDB.SQLGetId(LRow[12]);
-                    mChargedByUserID = SdlDB.SQLGetId(LRow[13]);
-                    mExternalReservationID = SdlDB.SQLGetId(LRow[14]);
-                    mTransactionID = SdlDB.SQLGetId(LRow[15]);
+                    lCaptureDate = SdlDB.SQLGetDateTime(lRow[0]);
+                    lTransEffDate = SdlDB.SQLGetDateTime(lRow[1]);
+                    lTrnReservationID = SdlDB.SQLGetId(lRow[2]);
+                    lItem.AccountID = SdlDB.SQLGetId(lRow[3]);
+                    lPaymentOrExpenseStr = SdlDB.SQLGetString(lRow[4]);
+                    lTable = SdlDB.SQLGetString(lRow[11]);
+                    lInvoiceID = SdlDB.SQLGetId(lRow[12]);
+                    lChargedByUserID = SdlDB.SQLGetId(lRow[13]);
+                    lExternalReservationID = SdlDB.SQLGetId(lRow[14]);
+                    lTransactionID = SdlDB.SQLGetId(lRow[15]);
 
                     if (!string.IsNullOrEmpty(pBankDateStr))
                     {
-                        mTransBankDate = SdlDB.SQLGetDateTime(LRow[16]).ToString("yyyy/MM/dd");
+                        lTransBankDate = SdlDB.SQLGetDateTime(lRow[16]).ToString("yyyy/MM/dd");
                     }
 
-                    if (mChargedByUserID > 0)
+                    if (lChargedByUserID > 0)
                     {
-                        mOriginalUser = SdlCache.DisplayName(mChargedByUserID);
+                        lOriginalUser = SdlCache.DisplayName(lChargedByUserID);
                     }
 
-                    mItem.CaptDate = mCaptureDate.ToString();
-                    mItem.EffDate = mTransEffDate.Date.ToLongDateString();
-                    mItem.BankDate = mTransBankDate;
+                    lItem.CaptDate = lCaptureDate.ToString();
+                    lItem.EffDate = lTransEffDate.Date.ToLongDateString();
+                    lItem.BankDate = lTransBankDate;
 
-                    if (mTrnReservationID <= 0)
+                    if (lTrnReservationID <= 0)
                     {
-                        mItem.ReservationID = "";
+                        lItem.ReservationID = "";
                     }
                     else
                     {
-                        mItem.ReservationID = mTrnReservationID.ToString();
+                        lItem.ReservationID = lTrnReservationID.ToString();
                     }
-                    mItem.Table = mTable.Trim();
-                    mItem.Invoice = (mInvoiceID > 0) ? mInvoiceID.ToString() : "";
-                    mItem.ProductName = mPaymentOrExpenseStr.Trim();
+                    lItem.Table = lTable.Trim();
+                    lItem.Invoice = (lInvoiceID > 0) ? lInvoiceID.ToString() : "";
+                    lItem.ProductName = lPaymentOrExpenseStr.Trim();
 
                     if (!string.IsNullOrEmpty(mChargesCategoryString) && mAddChargesCategorySQL)
                     {
-                        mCategory = SdlDB.SQLGetString(LRow[16]);
-                        if (string.IsNullOrEmpty(mCategory))
+                        lCategory = SdlDB.SQLGetString(lRow[16]);
+                        if (string.IsNullOrEmpty(lCategory))
                         {
-                            mCategory = "Levies";
+                            lCategory = "Levies";
                         }
                     }
 
-                    mItem.Category = mCategory;
+                    lItem.Category = lCategory;
 
                     // copy values
-                    mItem.DescriptionComments = SdlDB.SQLGetString(LRow[5]);
+                    lItem.DescriptionComments = SdlDB.SQLGetString(lRow[5]);
 
-                    if (SdlDB.SQLGetDecimal(LRow[10]) != 0)
+                    if (SdlDB.SQLGetDecimal(lRow[10]) != 0)
                     {
-                        SdlBase.LordaliaWCF.SdhCurrency mCurrency = SdlCache.GetCurrency(SdlDB.SQLGetId(LRow[9]), allCurrencies);
-                        string mCurrSymbol = (mCurrency != null ? mCurrency.Symbol : "");
+                        SdlBase.LordaliaWCF.SdhCurrency lCurrency = SdlCache.GetCurrency(SdlDB.SQLGetId(lRow[9]), allCurrencies);
+                        string lCurrSymbol = (lCurrency != null ? lCurrency.Symbol : "");
 
-                        mItem.ForexCurrSymbol = mCurrSymbol;
-                        mItem.ForexAmount = SdlDB.SQLGetDecimal(LRow[10]);
+                        lItem.ForexCurrSymbol = lCurrSymbol;
+                        lItem.ForexAmount = SdlDB.SQLGetDecimal(lRow[10]);
                     }
 
-                    mGuest = string.Empty;
-                    if ((mTrnReservationID <= 0) && (mItem.AccountID <= 0) && (mExternalReservationID <= 0))
+                    lGuest = string.Empty;
+                    if ((lTrnReservationID <= 0) && (lItem.AccountID <= 0) && (lExternalReservationID <= 0))
                     {
-                        mGuest = "Casual Sale";
+                        lGuest = "Casual Sale";
                     }
-                    else if ((mTrnReservationID > 0) && (mExternalReservationID <= 0))
+                    else if ((lTrnReservationID > 0) && (lExternalReservationID <= 0))
                     {
-                        mGuest = SdlDB.DBServer.GetContactTitleSurname(SdlDB.DBServer.GetContactID(mTrnReservationID));
+                        lGuest = SdlDB.DBServer.GetContactTitleSurname(SdlDB.DBServer.GetContactID(lTrnReservationID));
                     }
-                    else if (mExternalReservationID > 0)
+                    else if (lExternalReservationID > 0)
                     {
-                        mGuest = mTable.Trim();
+                        lGuest = lTable.Trim();
                     }
-                    else if (mItem.AccountID > 0)
+                    else if (lItem.AccountID > 0)
                     {
-                        mGuest = SdlDB.DBServer.GetAccountName(mItem.AccountID);
+                        lGuest = SdlDB.DBServer.GetAccountName(lItem.AccountID);
                     }
 
-                    mItem.Guest = mGuest;
+                    lItem.Guest = lGuest;
 
-                    mItem.Amount = pReversals ? SdlDB.SQLGetDecimal(LRow[6]) * -1 : SdlDB.SQLGetDecimal(LRow[6]);
+                    lItem.Amount = pReversals ? SdlDB.SQLGetDecimal(lRow[6]) * -1 : SdlDB.SQLGetDecimal(lRow[6]);
 
-                    mItem.UserName = SdlCache.DisplayName(SdlDB.SQLGetId(LRow[7]));
+                    lItem.UserName = SdlCache.DisplayName(SdlDB.SQLGetId(lRow[7]));
 
-                    mItem.OriginalUser = mOriginalUser;
-                    mItem.TransactionID = mTransactionID;
+                    lItem.OriginalUser = lOriginalUser;
+                    lItem.TransactionID = lTransactionID;
 
-                    LTotalAmount += mItem.Amount;
+                    lTotalAmount += lItem.Amount;
 
-                    mItems.Add(mItem);
+                    lItems.Add(lItem);
                 }
 
-                mDataModel.TotalAmount = LTotalAmount;
-                mDataModel.Item = mItems;
+                lDataModel.TotalAmount = lTotalAmount;
+                lDataModel.Item = lItems;
                 mAddChargesCategorySQL = false;
                 mChargesCategoryString = "";
             }
@@ -201,7 +201,7 @@ namespace SharedUtils
                 throw new Exception("Could not load cashup transactions", Ex);
             }
 
-            return mDataModel;
+            return lDataModel;
         }
     }
 }

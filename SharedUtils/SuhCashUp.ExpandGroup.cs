@@ -39,13 +39,13 @@ namespace SharedUtils
                     {
                       //create a new item
 
-                      if (itemToAddData.pType == CashupTranType.Charge)
+                      if (itemToAddData.Type == CashupTranType.Charge)
                       {
                         lItem = new ListViewItem("  " + (mDisplayItems.Sales.Item[i].CaptDate != "" ? mDisplayItems.Sales.Item[i].CaptDate : string.Empty));
                         //tag and add data we are displaying
                         TagStruct lTagDisplayItem = new TagStruct();
                         lTagDisplayItem.Description = itemToAddData.Description + " - " +  mDisplayItems.Sales.Item[i].TransactionID;
-                        lTagDisplayItem.pType = CashupTranType.Charge;
+                        lTagDisplayItem.Type = CashupTranType.Charge;
                         lTagDisplayItem.AccountID = mDisplayItems.Sales.Item[i].AccountID;
                         lItem.Tag = lTagDisplayItem;
                         lItem.Font = mFont;
@@ -77,12 +77,12 @@ namespace SharedUtils
                       for (int i = 0; i < mDisplayItems.Sales.Item.Count; i++)//descryption details
                       {
                         //create a new item
-                        if (lCategoryName == mDisplayItems.Sales.Item[i].Category && itemToAddData.pType == CashupTranType.Charge) {
+                        if (lCategoryName == mDisplayItems.Sales.Item[i].Category && itemToAddData.Type == CashupTranType.Charge) {
                           lItem = new ListViewItem("  " + (mDisplayItems.Sales.Item[i].CaptDate != "" ? mDisplayItems.Sales.Item[i].CaptDate : string.Empty));
                           //tag and add data we are displaying
                           TagStruct lTagDisplayItem = new TagStruct();
                           lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Sales.Item[i].TransactionID;
-                          lTagDisplayItem.pType = CashupTranType.Charge;
+                          lTagDisplayItem.Type = CashupTranType.Charge;
                           lTagDisplayItem.AccountID = mDisplayItems.Sales.Item[i].AccountID;
                           lItem.Tag = lTagDisplayItem;
                           lItem.Font = mFont;
@@ -121,7 +121,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Expenses.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Expense;
+                      lTagDisplayItem.Type = CashupTranType.Expense;
                       lTagDisplayItem.AccountID = mDisplayItems.Expenses.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -157,7 +157,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Gratuities.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Expense;
+                      lTagDisplayItem.Type = CashupTranType.Expense;
                       lTagDisplayItem.AccountID = mDisplayItems.Gratuities.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -193,7 +193,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.EmployeeCommissions.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Expense;
+                      lTagDisplayItem.Type = CashupTranType.Expense;
                       lTagDisplayItem.AccountID = mDisplayItems.EmployeeCommissions.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -232,7 +232,7 @@ namespace SharedUtils
                         //tag and add data we are displaying
                         TagStruct lTagDisplayItem = new TagStruct();
                         lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.PostedSales.Item[i].TransactionID;
-                        lTagDisplayItem.pType = CashupTranType.Charge;
+                        lTagDisplayItem.Type = CashupTranType.Charge;
                         lTagDisplayItem.AccountID = mDisplayItems.PostedSales.Item[i].AccountID;
                         lItem.Tag = lTagDisplayItem;
                         lItem.Font = mFont;
@@ -270,7 +270,7 @@ namespace SharedUtils
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.PostedExpenses.Item[i].TransactionID;
                       lTagDisplayItem.AccountID = mDisplayItems.PostedExpenses.Item[i].AccountID;
-                      lTagDisplayItem.pType = CashupTranType.Expense;
+                      lTagDisplayItem.Type = CashupTranType.Expense;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
                       lItem.SubItems.Add(mDisplayItems.PostedExpenses.Item[i].EffDate != "" ? mDisplayItems.PostedExpenses.Item[i].EffDate : string.Empty);
@@ -304,7 +304,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.PostedPayments.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lTagDisplayItem.AccountID = mDisplayItems.PostedPayments.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -340,7 +340,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.PostedGratuities.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Expense;
+                      lTagDisplayItem.Type = CashupTranType.Expense;
                       lTagDisplayItem.AccountID = mDisplayItems.PostedGratuities.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -376,7 +376,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Cash.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lTagDisplayItem.AccountID = mDisplayItems.Cash.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -412,7 +412,7 @@ namespace SharedUtils
                       //tag and add data we are displaying
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Payout.Item[i].TransactionID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lTagDisplayItem.AccountID = mDisplayItems.Payout.Item[i].AccountID;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
@@ -449,7 +449,7 @@ namespace SharedUtils
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.CreditCard.Item[i].TransactionID;
                       lTagDisplayItem.AccountID = mDisplayItems.CreditCard.Item[i].AccountID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
                       lItem.SubItems.Add(mDisplayItems.CreditCard.Item[i].EffDate != "" ? mDisplayItems.CreditCard.Item[i].EffDate : string.Empty);
@@ -485,7 +485,7 @@ namespace SharedUtils
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.Transfer.Item[i].TransactionID;
                       lTagDisplayItem.AccountID = mDisplayItems.Transfer.Item[i].AccountID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
                       lItem.SubItems.Add(mDisplayItems.Transfer.Item[i].EffDate != "" ? mDisplayItems.Transfer.Item[i].EffDate : string.Empty);
@@ -521,7 +521,7 @@ namespace SharedUtils
                       TagStruct lTagDisplayItem = new TagStruct();
                       lTagDisplayItem.Description = itemToAddData.Description + " - " + mDisplayItems.OtherTotalPayment.Item[i].TransactionID;
                       lTagDisplayItem.AccountID = mDisplayItems.OtherTotalPayment.Item[i].AccountID;
-                      lTagDisplayItem.pType = CashupTranType.Payment;
+                      lTagDisplayItem.Type = CashupTranType.Payment;
                       lItem.Tag = lTagDisplayItem;
                       lItem.Font = mFont;
                       lItem.SubItems.Add(mDisplayItems.OtherTotalPayment.Item[i].EffDate != "" ? mDisplayItems.OtherTotalPayment.Item[i].EffDate : string.Empty);

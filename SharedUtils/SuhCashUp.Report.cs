@@ -170,7 +170,7 @@ namespace SharedUtils
         #endregion
         private struct TagStruct
         {
-            public CashupTranType pType;
+            public CashupTranType Type;
             public int AccountID;
             public string Description;
         }
@@ -189,7 +189,7 @@ namespace SharedUtils
                 TransactionListView.Items.CopyTo(mItems, 0);
 
                 //expend all listview items:
-                expandALL(true);
+                expandAll(true);
 
                 //write header:
                 mRow = 1;
@@ -218,19 +218,19 @@ namespace SharedUtils
                     {
                             if (lvTag != null)
                             {
-                                TagStruct pTag = (TagStruct)lvTag;
-                                if (pTag.pType == CashupTranType.Charge)
+                                TagStruct tag = (TagStruct)lvTag;
+                                if (tag.Type == CashupTranType.Charge)
                                     mExcel.setRowFontColor(mRow, Color.DarkGreen);
-                                else if (pTag.pType == CashupTranType.Expense)
+                                else if (tag.Type == CashupTranType.Expense)
                                     mExcel.setRowFontColor(mRow, Color.Orange);
-                                else if (pTag.pType == CashupTranType.Payment)
+                                else if (tag.Type == CashupTranType.Payment)
                                     mExcel.setRowFontColor(mRow, Color.Blue);
                             }
                     }
                     else if (lvTag != null)
                     {
-                        TagStruct pTag = (TagStruct)lvTag;
-                        if (pTag.Description == "Total Sales" || pTag.Description == "Posted Sales")
+                        TagStruct tag = (TagStruct)lvTag;
+                        if (tag.Description == "Total Sales" || tag.Description == "Posted Sales")
                         {
                             //Charge Colour
                             mExcel.setCellColor(mRow, 8, Color.Green);
@@ -238,7 +238,7 @@ namespace SharedUtils
                             mExcel.setCellFontColor(mRow, 8, Color.White);
                             mExcel.setCellFontColor(mRow, 9, Color.White);
                         }
-                        else if (pTag.Description == "Expenses Total" || pTag.Description == "Posted Gratuities" || pTag.Description == "Posted Expenses")
+                        else if (tag.Description == "Expenses Total" || tag.Description == "Posted Gratuities" || tag.Description == "Posted Expenses")
                         {
                             //Expense Colour
                             mExcel.setCellColor(mRow, 8, Color.Orange);
@@ -246,7 +246,7 @@ namespace SharedUtils
                             mExcel.setCellFontColor(mRow, 8, Color.White);
                             mExcel.setCellFontColor(mRow, 9, Color.White);
                         }
-                        else if (pTag.Description == "Total Payments" || pTag.Description == "Posted Payments")
+                        else if (tag.Description == "Total Payments" || tag.Description == "Posted Payments")
                         {
                             //Payment Colour
                             mExcel.setCellColor(mRow, 8, Color.Blue);
@@ -371,7 +371,7 @@ namespace SharedUtils
                 mExcel.collapseRows();
 
                 //collapse all listview items:
-                expandALL(false);
+                expandAll(false);
             }
             catch (Exception ex)
             {
@@ -384,17 +384,17 @@ namespace SharedUtils
         #region Footer Data
         void getLastRowsData(int pUserID, int pCashUpID)
         {
-            string xValCashUp = "";
+            string cashupWhereStr = "";
             if (pCashUpID > 0)
-                xValCashUp = " T.CashUpNumber=" + pCashUpID;
+                cashupWhereStr = " T.CashUpNumber=" + pCashUpID;
             else
-                xValCashUp = getNewCashupString("", "T", pUserID);
+                cashupWhereStr = getNewCashupString("", "T", pUserID);
 
             //float received and cashup total per cashup
             string query = "SELECT UserID,CashUpNumber," +
                 "(SELECT SUM(CAST(FloatReceived AS DECIMAL(19,4))) FROM SXCashUps (NOLOCK) WHERE CashUpNumber=T.CashUpNumber)," +
                 "(SELECT SUM(CAST(Total AS DECIMAL(19,4))) FROM SXCashUps (NOLOCK) WHERE CashUpNumber=T.CashUpNumber)" +
-                " FROM SdTransactions T WHERE " + xValCashUp + " GROUP BY CashUpNumber, UserID ORDER BY CashUpNumber";
+                " FROM SdTransactions T WHERE " + cashupWhereStr + " GROUP BY CashUpNumber, UserID ORDER BY CashUpNumber";
 
             DataTable dt = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(query));
             foreach (DataRow dr in dt.Rows)
@@ -411,15 +411,15 @@ namespace SharedUtils
         #region loadPerUserCashUp
         ListView loadPerUserCashUp(int pCashUpID, int pUserID)
         {
-            ListView pItems = new ListView();
-            string xValuser = "";
+            ListView cashUpList = new ListView();
+            string cashupWhereStr = "";
 
             if (pCashUpID > 0 && pUserID > 0)
-                xValuser += "CashUpNumber IS NOT NULL AND T.CashUpNumber=" + pCashUpID + " AND T.UserID=" + pUserID;
+                cashupWhereStr += "CashUpNumber IS NOT NULL AND T.CashUpNumber=" + pCashUpID + " AND T.UserID=" + pUserID;
             else if (pCashUpID > 0)
-                xValuser += "CashUpNumber IS NOT NULL AND T.CashUpNumber=" + pCashUpID;
+                cashupWhereStr += "CashUpNumber IS NOT NULL AND T.CashUpNumber=" + pCashUpID;
             else
-                xValuser += "T.UserID="+ pUserID;
+                cashupWhereStr += "T.UserID="+ pUserID;
 
             DataTable dt;
             string query = "";
@@ -488,13 +488,13 @@ namespace SharedUtils
             //external and cash invoices
             "(((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS GratuitiesPosting " +
             //latter part of query
-            " FROM SdTransactions T WHERE " + xValuser + " GROUP BY CashUpNumber, UserID ORDER BY CashUpNumber";
+            " FROM SdTransactions T WHERE " + cashupWhereStr + " GROUP BY CashUpNumber, UserID ORDER BY CashUpNumber";
 
             dt = SdlDB.GetDataSetTable(SdlDB.DBServer.GetDataSet1(query));
 
             foreach (DataRow dr in dt.Rows)
             {
-                int pUser = SdlDB.SQLGetId(dr[1]);
+                int cashUpNumber = SdlDB.SQLGetId(dr[1]);
                 decimal totalsales = SdlDB.SQLGetDecimal(dr[3]);
                 decimal totalsalespostings = SdlDB.SQLGetDecimal(dr[4]);
                 decimal totalexpenses = SdlDB.SQLGetDecimal(dr[5]);
@@ -515,34 +515,34 @@ namespace SharedUtils
                 decimal totalcashupexpenses = totalcashuprevenue + totalexpenses; //total expenses and sales
                 decimal totalcashupcash = Math.Abs(totalcash) - totalpayouts; //cash less payouts
 
-                ListViewItem pItem = new ListViewItem(SdlCache.GetUserFirstLastName(SdlDB.SQLGetId(dr[0])));
-                pItem.SubItems.Add(pUser.ToString("0"));  //cashuo no.
-                pItem.SubItems.Add(SdlDB.SQLGetDateTime(dr[2]).ToString("HH:mm:ss"));   //cashup time
-                pItem.SubItems.Add(totalcashuprevenue.ToString("0.00"));    //total revenue
-                pItem.SubItems.Add(totalexpenses.ToString("0.00"));   //total expenses
-                pItem.SubItems.Add(totalcashupexpenses.ToString("0.00"));   //total expenses plus revenue
-                pItem.SubItems.Add(totalsalespostings.ToString("0.00"));    //posted sales
-                pItem.SubItems.Add(totalexpensepostings.ToString("0.00"));  //posted expenses
-                pItem.SubItems.Add(totalcash.ToString("0.00"));     //total pos cash
-                pItem.SubItems.Add(totalpayouts.ToString("0.00"));  //total pos payout
-                pItem.SubItems.Add(totalcashupcash.ToString("0.00"));     //total cash for pos
-                pItem.SubItems.Add(totalcreditcard.ToString("0.00"));   //total pos creditcard
-                pItem.SubItems.Add(totaltransfer.ToString("0.00"));   //total pos transfer
-                pItem.SubItems.Add(totalotherpayment.ToString("0.00"));   //other payments
-                pItem.SubItems.Add((totalotherpayment + totalcash + totalcreditcard + totaltransfer).ToString("0.00"));    //total pos amount
-                pItem.SubItems.Add(totalpaymentspostings.ToString("0.00"));  //posted payments
-                pItem.SubItems.Add(totalgratuity.ToString("0.00"));  //total gratuity
-                pItem.SubItems.Add(totalgratuitiespostings.ToString("0.00"));  //posted gratuities
-                pItem.SubItems.Add((totalcashupexpenses + (totalotherpayment + totalcash + totalcreditcard + totaltransfer) + totalpayouts + totalgratuity - (totalsalespostings + totalexpensepostings + totalpaymentspostings + totalgratuitiespostings)).ToString("0.00"));
-                pItem.SubItems.Add(totalemployeecomm.ToString("0.00"));    //commission due
-                pItem.SubItems.Add(totalfloat.ToString("0.00"));     //float recieved
-                pItem.SubItems.Add((totalfloat - total).ToString("0.00"));     //short/over
-                pItem.Tag = new KeyValuePair<int, int>(SdlDB.SQLGetId(dr[1]), SdlDB.SQLGetId(dr[0]));
+                ListViewItem cashUpItem = new ListViewItem(SdlCache.GetUserFirstLastName(SdlDB.SQLGetId(dr[0])));
+                cashUpItem.SubItems.Add(cashUpNumber.ToString("0"));  //cashuo no.
+                cashUpItem.SubItems.Add(SdlDB.SQLGetDateTime(dr[2]).ToString("HH:mm:ss"));   //cashup time
+                cashUpItem.SubItems.Add(totalcashuprevenue.ToString("0.00"));    //total revenue
+                cashUpItem.SubItems.Add(totalexpenses.ToString("0.00"));   //total expenses
+                cashUpItem.SubItems.Add(totalcashupexpenses.ToString("0.00"));   //total expenses plus revenue
+                cashUpItem.SubItems.Add(totalsalespostings.ToString("0.00"));    //posted sales
+                cashUpItem.SubItems.Add(totalexpensepostings.ToString("0.00"));  //posted expenses
+                cashUpItem.SubItems.Add(totalcash.ToString("0.00"));     //total pos cash
+                cashUpItem.SubItems.Add(totalpayouts.ToString("0.00"));  //total pos payout
+                cashUpItem.SubItems.Add(totalcashupcash.ToString("0.00"));     //total cash for pos
+                cashUpItem.SubItems.Add(totalcreditcard.ToString("0.00"));   //total pos creditcard
+                cashUpItem.SubItems.Add(totaltransfer.ToString("0.00"));   //total pos transfer
+                cashUpItem.SubItems.Add(totalotherpayment.ToString("0.00"));   //other payments
+                cashUpItem.SubItems.Add((totalotherpayment + totalcash + totalcreditcard + totaltransfer).ToString("0.00"));    //total pos amount
+                cashUpItem.SubItems.Add(totalpaymentspostings.ToString("0.00"));  //posted payments
+                cashUpItem.SubItems.Add(totalgratuity.ToString("0.00"));  //total gratuity
+                cashUpItem.SubItems.Add(totalgratuitiespostings.ToString("0.00"));  //posted gratuities
+                cashUpItem.SubItems.Add((totalcashupexpenses + (totalotherpayment + totalcash + totalcreditcard + totaltransfer) + totalpayouts + totalgratuity - (totalsalespostings + totalexpensepostings + totalpaymentspostings + totalgratuitiespostings)).ToString("0.00"));
+                cashUpItem.SubItems.Add(totalemployeecomm.ToString("0.00"));    //commission due
+                cashUpItem.SubItems.Add(totalfloat.ToString("0.00"));     //float recieved
+                cashUpItem.SubItems.Add((totalfloat - total).ToString("0.00"));     //short/over
+                cashUpItem.Tag = new KeyValuePair<int, int>(SdlDB.SQLGetId(dr[1]), SdlDB.SQLGetId(dr[0]));
 
-                pItems.Items.Add(pItem);
+                cashUpList.Items.Add(cashUpItem);
             }
-            pItems.EndUpdate();
-            return pItems;
+            cashUpList.EndUpdate();
+            return cashUpList;
         }
         #endregion
 
@@ -591,7 +591,7 @@ namespace SharedUtils
             if (string.IsNullOrEmpty(TransactionListView.SelectedItems[0].SubItems[0].Text))
                 return;
             object lvTag = TransactionListView.SelectedItems[0].Tag;
-            TagStruct pTag = (TagStruct)lvTag;
+            TagStruct tag = (TagStruct)lvTag;
             if (TransactionListView.SelectedItems[0].SubItems[0].Text.StartsWith("+")
                 || TransactionListView.SelectedItems[0].SubItems[0].Text.StartsWith("-"))
             {

@@ -204,7 +204,7 @@ namespace SharedUtils {
                 SdlBase.SdlDB.DBServer.SetDataSet2(lCashupStr, lDBParams);
             }
         }
-        private void expandALL(bool pExpand) {
+        private void expandAll(bool pExpand) {
             bool lLoopItems = true;
             while (lLoopItems) {
                 lLoopItems = false;
