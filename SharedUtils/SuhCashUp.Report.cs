@@ -590,8 +590,6 @@ namespace SharedUtils
                 return;
             if (string.IsNullOrEmpty(TransactionListView.SelectedItems[0].SubItems[0].Text))
                 return;
-            object lvTag = TransactionListView.SelectedItems[0].Tag;
-            TagStruct tag = (TagStruct)lvTag;
             if (TransactionListView.SelectedItems[0].SubItems[0].Text.StartsWith("+")
                 || TransactionListView.SelectedItems[0].SubItems[0].Text.StartsWith("-"))
             {
