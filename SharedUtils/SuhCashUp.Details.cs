@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SdlBase;
+using SdlBase.LordaliaWCF.Enums;
 
 namespace SharedUtils
 {
@@ -29,23 +30,23 @@ namespace SharedUtils
 
             if (pPaymentType == paymentTranType.Cash)
             {
-                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID=1))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID=" + Sdm.PaymentType.ID_CASH + "))";
             }
             else if (pPaymentType == paymentTranType.PayoutPayments)
             {
-                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (20)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (" + Sdm.PaymentType.ID_PAY_OUT + ")))";
             }
             else if (pPaymentType == paymentTranType.CreditCard)
             {
-                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (2,17)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (" + Sdm.PaymentType.ID_CREDIT_CARDS + ",17)))";
             }
             else if (pPaymentType == paymentTranType.Transfer)
             {
-                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (4,8,9)) OR (SdTransactions.ExpenseTypeID IN (6)))";
+                lWhereStr = lWhereStr + "AND ((SdTransactions.PaymentTypeID IN (" + Sdm.PaymentType.ID_CHEQUE + "," + Sdm.PaymentType.ID_BANK_DEPOSIT + "," + Sdm.PaymentType.ID_ELECTRONIC_TRANSFER + ")) OR (SdTransactions.ExpenseTypeID IN (" + (int)ExpenseTypeConsts.Rounding + ")))";
             }
             else if (pPaymentType == paymentTranType.OtherTotalPayments)
             {
-                lWhereStr = lWhereStr + "AND (SdTransactions.PaymentTypeID NOT IN (1,2,17,4,8,9,20))";
+                lWhereStr = lWhereStr + "AND (SdTransactions.PaymentTypeID NOT IN (" + Sdm.PaymentType.ID_CASH + "," + Sdm.PaymentType.ID_CREDIT_CARDS + ",17," + Sdm.PaymentType.ID_CHEQUE + "," + Sdm.PaymentType.ID_BANK_DEPOSIT + "," + Sdm.PaymentType.ID_ELECTRONIC_TRANSFER + "," + Sdm.PaymentType.ID_PAY_OUT + "))";
             }
 
             lWhereStr += " GROUP BY SdTransactions.DateCreated, SdTransactions.ReservationID, SdTransactions.DateEffective, SdTransactions.AccountID, SdTransactions.Comments, SdTransactions.UserID, SdTransactions.PaymentTypeID, SdTransactions.ExpenseTypeID, SdTransactions.Cancel_TransactionID, SdTransactions.ForexCurrencyID,SdTransactions.PosTabID,SdTransactions.TransactionID,SdTransactions.BankDate,SdTransactions.ChargedByUserID";

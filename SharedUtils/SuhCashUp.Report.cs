@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SdlBase;
+using SdlBase.LordaliaWCF.Enums;
 using ShMSOffice;
 
 
@@ -447,12 +448,12 @@ namespace SharedUtils
             //external and cash invoices
             "(((SELECT SdPosTabs.ExternalAccountID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR (TT.ReservationID IS NOT NULL OR TT.AccountID IS NOT NULL)))) AS postings" + columnToSelect + 
             //Cashup per expense
-            " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (6," + Sdm.ExpenseType.ID_COMMISSION_GROSS_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_LESS_TAX.ToString() + "," +
+            " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (" + ((int)ExpenseTypeConsts.Rounding).ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_LESS_TAX.ToString() + "," +
             Sdm.ExpenseType.ID_COMMISSION_NETT_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CASH_RAND.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_AMEX.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_MASTER.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_VISA.ToString() + ")" +
             ") AS Expenses" + //Cashup per cash
             columnToSelect + " AND ((TT.PaymentTypeID=" + Sdm.PaymentType.ID_CASH.ToString() + "))) AS Cash" +     //Cashup per credit card
             columnToSelect + " AND ((TT.PaymentTypeID IN (" + Sdm.PaymentType.ID_CREDIT_CARDS.ToString() + ",17)))) AS CreditCard" + //Cashup per bank transfer
-            columnToSelect + " AND ((TT.PaymentTypeID IN (" + Sdm.PaymentType.ID_CHEQUE.ToString() + "," + Sdm.PaymentType.ID_BANK_DEPOSIT.ToString() + "," + Sdm.PaymentType.ID_ELECTRONIC_TRANSFER.ToString() + ")) OR (TT.ExpenseTypeID IN (6)))) AS Transfer" + 
+            columnToSelect + " AND ((TT.PaymentTypeID IN (" + Sdm.PaymentType.ID_CHEQUE.ToString() + "," + Sdm.PaymentType.ID_BANK_DEPOSIT.ToString() + "," + Sdm.PaymentType.ID_ELECTRONIC_TRANSFER.ToString() + ")) OR (TT.ExpenseTypeID IN (" + ((int)ExpenseTypeConsts.Rounding).ToString() + ")))) AS Transfer" + 
             //other total payments
             columnToSelect + " AND TT.PaymentTypeID IS NOT NULL AND TT.PaymentTypeID NOT IN (" + Sdm.PaymentType.ID_CASH.ToString() + "," + Sdm.PaymentType.ID_CREDIT_CARDS.ToString() + "," + 
             "17," + Sdm.PaymentType.ID_CHEQUE.ToString() + "," + Sdm.PaymentType.ID_BANK_DEPOSIT.ToString() + "," +
@@ -468,7 +469,7 @@ namespace SharedUtils
             //,Total from SXCashUps
             "(SELECT SUM(CAST(Total AS DECIMAL(19,4))) FROM SXCashUps (NOLOCK) WHERE CashUpNumber=T.CashUpNumber)" +
             //,Total Post Expenses
-            columnToSelect + " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (6," + Sdm.ExpenseType.ID_COMMISSION_GROSS_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_LESS_TAX.ToString() + "," +
+            columnToSelect + " AND TT.ExpenseTypeID IS NOT NULL AND TT.ExpenseTypeID NOT IN (" + ((int)ExpenseTypeConsts.Rounding).ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_COMMISSION_GROSS_LESS_TAX.ToString() + "," +
             Sdm.ExpenseType.ID_COMMISSION_NETT_PLUS_TAX.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CASH_RAND.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_AMEX.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_MASTER.ToString() + "," + Sdm.ExpenseType.ID_GRATUITIES_CREDIT_VISA.ToString() + ") AND TT.PosTabID IS NOT NULL AND " +
             //not posted to a normal accounts or reservations or temp
             "(((SELECT SdPosTabs.ExternalReservationID FROM SdPosTabs WHERE SdPosTabs.PosTabID = TT.PosTabID) IS NOT NULL) OR " +
